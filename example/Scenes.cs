@@ -61,11 +61,6 @@ namespace Example
             Button(Text("Quit", canvas, "Quit").gameObject, menu.QuitGame);
         }
 
-        public static void UpgradeScene()
-        {
-            Camera();
-        }
-
         public static void Floor()
         {
             Camera();
