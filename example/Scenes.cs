@@ -61,9 +61,5 @@ namespace Example
             Button(Text("Quit", canvas, "Quit").gameObject, menu.QuitGame);
         }
 
-        public static void Floor()
-        {
-            Camera();
-        }
     }
 }

@@ -33,37 +33,45 @@ namespace UnityEngine
 
     public static class Input
     {
-        static HashSet<KeyCode> held = new HashSet<KeyCode>(), heldBefore = new HashSet<KeyCode>();
-        static bool[] mouse = new bool[3], mouseBefore = new bool[3];
+        static HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>();
+        static bool[] mouse = new bool[3], mousePressed = new bool[3];
         static float mouseX, mouseY;
 
-        /// <summary>Host-only: holds or releases a key.</summary>
-        public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
+        /// <summary>Host-only: holds or releases a key; a key held from now is "down" in the next frame.</summary>
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down && held.Add(key)) pressed.Add(key);
+            if (!down) held.Remove(key);
+        }
+
         /// <summary>Host-only: holds or releases a mouse button.</summary>
-        public static void SetMouseButton(int button, bool down) { mouse[button] = down; }
+        public static void SetMouseButton(int button, bool down)
+        {
+            if (down && !mouse[button]) mousePressed[button] = true;
+            mouse[button] = down;
+        }
+
         /// <summary>Host-only: mouse motion for the next frame.</summary>
         public static void SetMouseMotion(float dx, float dy) { mouseX = dx; mouseY = dy; }
 
         internal static void EndFrame()
         {
-            heldBefore = new HashSet<KeyCode>(held);
-            Array.Copy(mouse, mouseBefore, 3);
+            pressed.Clear();
+            mousePressed = new bool[3];
             mouseX = mouseY = 0;
         }
 
         internal static void Reset()
         {
             held.Clear();
-            heldBefore.Clear();
+            EndFrame();
             mouse = new bool[3];
-            mouseBefore = new bool[3];
-            mouseX = mouseY = 0;
         }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !heldBefore.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetMouseButton(int button) { return mouse[button]; }
-        public static bool GetMouseButtonDown(int button) { return mouse[button] && !mouseBefore[button]; }
+        public static bool GetMouseButtonDown(int button) { return mousePressed[button]; }
 
         public static float GetAxis(string axis)
         {
