@@ -10,7 +10,7 @@ namespace Example
 {
     public static partial class Scenes
     {
-        public const int PlayerLayer = 8;
+        public const int PlayerLayer = 8, EnemyLayer = 9, EnemyProjectileLayer = 10, SpellLayer = 11, ProbeLayer = 12;
 
         static GameObject Box(string name, Vector3 at, Vector3 size, GameObject parent = null, bool trigger = false)
         {
@@ -33,14 +33,14 @@ namespace Example
 
         static GameObject Player()
         {
-            GameObject player = Make("Player", null, new Vector3(0, 1, 0));
+            GameObject player = Make("Player");
             player.tag = "Player";
             player.layer = PlayerLayer;
             Renderer(player, "Player");
             Add<Rigidbody>(player);
-            Add<BoxCollider>(player, ("size", new Vector3(0.8f, 2, 0.8f)));
+            Add<BoxCollider>(player, ("center", new Vector3(0, 1, 0)), ("size", new Vector3(0.8f, 2, 0.8f)));
             AudioSource source = Add<AudioSource>(player);
-            GameObject cam = Make("Player Camera", player, new Vector3(0, 0.7f, 0));
+            GameObject cam = Make("Player Camera", player, new Vector3(0, 1.7f, 0));
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             GameObject book = Make("Book", cam, new Vector3(0.4f, -0.3f, 0.6f));

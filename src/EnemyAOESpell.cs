@@ -8,7 +8,7 @@ public class EnemyAOESpell : MonoBehaviour
     Transform player;
 
     /// <summary>
-    /// Launch angle in degrees, passed to Mathf.Sin which expects radians.
+    /// Launch angle in degrees; converted to radians before it reaches Mathf.Sin.
     /// </summary>
     private const float PROJECTILE_ANGLE = 60;
     private const float GRAVITY = 9.81f;
@@ -30,7 +30,7 @@ public class EnemyAOESpell : MonoBehaviour
 
     float ComputeForceNeeded(){
         // Range formula v = sqrt(d*g / sin(2θ)), minus 1.
-        return Mathf.Sqrt((Vector3.Distance(transform.position, player.position) * GRAVITY) / Mathf.Sin(PROJECTILE_ANGLE*2)) - 1;
+        return Mathf.Sqrt((Vector3.Distance(transform.position, player.position) * GRAVITY) / Mathf.Sin(PROJECTILE_ANGLE*2*Mathf.Deg2Rad)) - 1;
     }
 
     private void OnTriggerEnter(Collider other)

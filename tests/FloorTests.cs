@@ -28,9 +28,9 @@ namespace Tests
 
             AudioSource.Played.Clear();
             Do("key Space", "wait 0.2");
-            Assert.True(player.position.y > 1.5f);
+            Assert.True(player.position.y > 0.5f);
             Do("wait 1.5");
-            Assert.Equal(1f, player.position.y, 1);
+            Assert.Equal(0f, player.position.y, 1);
             Do("key Space", "wait 1.5");
             Assert.Equal(new[] { "Jump", "Jump" }, AudioSource.Played);
         }

@@ -25,8 +25,8 @@ namespace TheFirstPerson
         public float mouseSensitivity = 1f;
         public float moveSpeed = 5f;
         public float jumpSpeed = 5f;
-        /// <summary>Half the body's height: the ground is looked for just below it.</summary>
-        public float groundCheckDistance = 1.1f;
+        /// <summary>How far below the feet (the transform's position) the ground is looked for.</summary>
+        public float groundCheckDistance = 0.1f;
         public Transform cam;
 
         private TFPData data = new TFPData();
@@ -57,7 +57,7 @@ namespace TheFirstPerson
 
             Rigidbody rb = GetComponent<Rigidbody>();
             bool rising = rb != null && rb.velocity.y > 0.01f;
-            data.grounded = !rising && Physics.Raycast(transform.position, Vector3.down, groundCheckDistance);
+            data.grounded = !rising && Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, 0.5f + groundCheckDistance);
             if (data.grounded)
             {
                 data.jumping = false;
