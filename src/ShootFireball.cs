@@ -30,8 +30,8 @@ public class ShootFireball : MonoBehaviour
             // Blast radius grows with fireball level, e.g. level 4 gives 2.5 + 2 = 4.5 units.
             if(Vector3.Distance(enemies[i].transform.position, contact.point) <= 2.5 + (0.5*PlayerStats.fireballLevel)){
                 if(enemies[i].GetComponent<EnemyController>() != null){
-                    // Level 3 with no buff deals 20 + 6 = 26 damage.
-                    enemies[i].GetComponent<EnemyController>().TakeDamage(20+(PlayerStats.fireballLevel*2) + pyroBuff);
+                    // Level 3 with no buff deals 25 + 6 = 31 damage, as the shop shows.
+                    enemies[i].GetComponent<EnemyController>().TakeDamage(25+(PlayerStats.fireballLevel*2) + pyroBuff);
                     if(PlayerStats.fireballLevel >= 5 && !PlayerStats.isNapalm){
                         enemies[i].GetComponent<EnemyController>().burnTime = 2f;
                     }

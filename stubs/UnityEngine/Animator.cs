@@ -37,6 +37,7 @@ namespace UnityEngine
         [NonSerialized] private State current;
         [NonSerialized] private float stateTime;
         [NonSerialized] private bool entered;
+        [NonSerialized] private bool begun;
 
         static Animator()
         {
@@ -108,7 +109,11 @@ namespace UnityEngine
             foreach (GameObject go in Engine.SceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Animator a in go.components.OfType<Animator>().Where(a => a.enabled && !a.destroyed).ToList())
-                        a.Advance(Time.deltaTime);
+                    {
+                        // The first state plays from the frame after the object appears, once its scripts have started.
+                        if (a.begun) a.Advance(Time.deltaTime);
+                        a.begun = true;
+                    }
         }
     }
 }
