@@ -1,7 +1,6 @@
 using System.Linq;
 using Example;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,30 +10,10 @@ namespace Tests
     {
         const int Melee = 0, Ranged = 1, Lobbing = 2;
 
-        /// <summary>Floor 1 without its spawned enemies, the player at the origin facing +z.</summary>
-        static Transform Floor()
-        {
-            Load(2);
-            foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy")) Object.Destroy(e);
-            Engine.Step();
-            return Find("Player").transform;
-        }
-
-        static int Count<T>()
-        {
-            return SceneManager.GetActiveScene().GetRootGameObjects().Count(g => g.GetComponent<T>() != null);
-        }
-
-        static EnemyController Spawn(int kind, Vector3 at, float yaw = 0)
-        {
-            GameObject[] prefabs = Build.Get<GameObject[]>(Find<EnemySpawner>("Enemy Spawner"), "enemies");
-            return Object.Instantiate(prefabs[kind], at, Quaternion.Euler(0, yaw, 0)).GetComponent<EnemyController>();
-        }
-
         [Fact]
         public void AnEnemyThatSeesThePlayerTurnsAndChasesToAttackRange()
         {
-            Floor();
+            EmptyFloor();
             EnemyController enemy = Spawn(Melee, new Vector3(0, 0, 6), 90);
             Do("wait 3");
             Assert.True(enemy.transform.forward.z < -0.8f);
@@ -45,7 +24,7 @@ namespace Tests
         [Fact]
         public void WallsLeavingAndStunEndTheChase()
         {
-            Floor();
+            EmptyFloor();
             GameObject wall = Build.Make("Wall", null, new Vector3(0, 1, 3));
             Build.Add<BoxCollider>(wall, ("size", new Vector3(4, 4, 0.5f)));
             EnemyController hidden = Spawn(Melee, new Vector3(0, 0, 6));
@@ -71,7 +50,7 @@ namespace Tests
         [Fact]
         public void MeleeRangedAndLobbingAttacksHurtThePlayer()
         {
-            Floor();
+            EmptyFloor();
             Spawn(Melee, new Vector3(0, 0, 1.8f), 180);
             Do("wait 1.1");
             Assert.Equal(90, PlayerManager.health);
@@ -105,7 +84,7 @@ namespace Tests
         [Fact]
         public void AilmentsAndTheHealthBar()
         {
-            Transform player = Floor();
+            Transform player = EmptyFloor();
             EnemyController enemy = Spawn(Melee, new Vector3(0, 0, 15));
             Engine.Step();
             enemy.burnTime = 2;
@@ -134,14 +113,14 @@ namespace Tests
         [Fact]
         public void DeathDropsOneBagThatThePlayerCollects()
         {
-            Transform player = Floor();
+            Transform player = EmptyFloor();
             EnemyController enemy = Spawn(Ranged, new Vector3(0, 0, 15));
             Engine.Step();
             enemy.TakeDamage(500);
             enemy.TakeDamage(500);
             Assert.Equal("death", enemy.GetComponent<Animator>().CurrentState);
             Do("wait 0.5");
-            Assert.Equal(1, Count<MoneyBag>());
+            Assert.Equal(1, Count(g => g.GetComponent<MoneyBag>() != null));
             GameObject bag = Find("Money Bag(Clone)");
             Assert.True(bag.transform.localScale.x > 10);
             Do("wait 0.7");
@@ -181,14 +160,14 @@ namespace Tests
         [Fact]
         public void TheTrapFiresEveryThreeSecondsAndItsBoltBreaksOnImpact()
         {
-            Floor();
+            EmptyFloor();
             Do("wait 2.9");
             Assert.Null(Find("Trap Bolt(Clone)"));
             Do("wait 0.2");
             Transform bolt = Find("Trap Bolt(Clone)").transform;
             Assert.Equal(-8f, bolt.GetComponent<Rigidbody>().velocity.x, 2);
             Do("wait 3");
-            Assert.Equal(2, Count<EnemyProjectile>());
+            Assert.Equal(2, Count(g => g.GetComponent<EnemyProjectile>() != null));
             Do("wait 1.9");
             Assert.True(bolt == null);
         }

@@ -34,6 +34,27 @@ namespace Tests
         protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
         protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
+        /// <summary>Floor 1 without its spawned enemies, the player at the origin facing +z.</summary>
+        protected static Transform EmptyFloor()
+        {
+            Load(2);
+            foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy")) UnityEngine.Object.Destroy(e);
+            Engine.Step();
+            return Find("Player").transform;
+        }
+
+        /// <summary>An enemy from the spawner's prefabs: 0 melee, 1 ranged, 2 lobbing.</summary>
+        protected static EnemyController Spawn(int kind, Vector3 at, float yaw = 0)
+        {
+            GameObject[] prefabs = Build.Get<GameObject[]>(Find<EnemySpawner>("Enemy Spawner"), "enemies");
+            return UnityEngine.Object.Instantiate(prefabs[kind], at, Quaternion.Euler(0, yaw, 0)).GetComponent<EnemyController>();
+        }
+
+        protected static int Count(System.Func<GameObject, bool> match)
+        {
+            return System.Linq.Enumerable.Count(SceneManager.GetActiveScene().GetRootGameObjects(), match);
+        }
+
         /// <summary>Loads a scene of the build list at once.</summary>
         protected static void Load(int index)
         {

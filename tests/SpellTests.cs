@@ -1,7 +1,5 @@
-using System.Linq;
 using Example;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -17,22 +15,12 @@ namespace Tests
             PlayerStats.fireballLevel = fireball;
             PlayerStats.thunderboltLevel = thunderbolt;
             PlayerStats.frostLanceLevel = frostLance;
-            Load(2);
-            foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy")) Object.Destroy(e);
-            Engine.Step();
-            return Find<AttackSpellController>("Player");
+            return EmptyFloor().GetComponent<AttackSpellController>();
         }
 
-        internal static EnemyController Spawn(Vector3 at)
-        {
-            GameObject[] prefabs = Build.Get<GameObject[]>(Find<EnemySpawner>("Enemy Spawner"), "enemies");
-            return Object.Instantiate(prefabs[Melee], at, Quaternion.identity).GetComponent<EnemyController>();
-        }
+        static EnemyController Spawn(Vector3 at) { return Spawn(Melee, at); }
 
-        static int Count(string name)
-        {
-            return SceneManager.GetActiveScene().GetRootGameObjects().Count(g => g.name == name);
-        }
+        static int Count(string name) { return Count(g => g.name == name); }
 
         [Fact]
         public void LeftClickCastsTheSelectedSpellAndEAndQCycle()
