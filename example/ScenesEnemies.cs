@@ -21,9 +21,8 @@ namespace Example
 
         static GameObject Projectile(string name, float radius, bool gravity)
         {
-            GameObject go = Prefab(name);
+            GameObject go = VisiblePrefab(name);
             go.layer = EnemyProjectileLayer;
-            Renderer(go, name);
             Add<SphereCollider>(go, ("isTrigger", true), ("radius", radius));
             Add<Rigidbody>(go, ("useGravity", gravity));
             return go;
@@ -31,10 +30,9 @@ namespace Example
 
         static GameObject EnemyPrefab(string name, Enemy asset, GameObject moneyBag, float weaponPitch)
         {
-            GameObject enemy = Prefab(name);
+            GameObject enemy = VisiblePrefab(name);
             enemy.tag = "Enemy";
             enemy.layer = EnemyLayer;
-            Renderer(enemy, name);
             Add<Rigidbody>(enemy, ("drag", 5f));
             Add<BoxCollider>(enemy, ("center", new Vector3(0, 1, 0)), ("size", new Vector3(1, 2, 1)));
             Add<SphereCollider>(enemy, ("isTrigger", true), ("center", new Vector3(0, 1, 0)));
@@ -67,8 +65,7 @@ namespace Example
 
             GameObject fireball = Projectile("Enemy Fireball", 0.3f, false);
             Add<EnemyFireballTest>(fireball, ("fireballSpawnAnim", Curve()));
-            GameObject poison = Prefab("Poison");
-            Renderer(poison, "Poison");
+            GameObject poison = VisiblePrefab("Poison");
             Add<BoxCollider>(poison, ("isTrigger", true), ("size", new Vector3(3, 0.5f, 3)));
             Add<EnemyAOEPoison>(poison);
             GameObject lob = Projectile("Poison Lob", 0.3f, true);
@@ -85,8 +82,7 @@ namespace Example
             Enemy[] assets = { melee, ranged, lobbing };
             for (int i = 0; i < 3; i++)
             {
-                GameObject bag = Prefab("Money Bag");
-                Renderer(bag, "Money Bag");
+                GameObject bag = VisiblePrefab("Money Bag");
                 Add<SphereCollider>(bag, ("isTrigger", true), ("radius", 0.5f));
                 Add<MoneyBag>(bag, ("money", assets[i].worth));
                 prefabs[i] = EnemyPrefab(assets[i].name, assets[i], bag, i == 2 ? -60 : 0);
@@ -100,12 +96,12 @@ namespace Example
             Add<EnemySpawner>(Make("Enemy Spawner"), ("enemies", prefabs), ("spawnAreas", new[] { areaA, areaB }));
 
             GameObject ambush = Make("Ambush Room", null, new Vector3(-14, 1, 14));
+            ambush.tag = "Trigger";
             Add<BoxCollider>(ambush, ("isTrigger", true), ("size", new Vector3(10, 2, 10)));
             Corners(ambush, new Vector3(-4, -0.5f, -4), new Vector3(4, -0.5f, 4));
             Add<SpawnBoxEnemyCount>(ambush, ("maxEnemies", 3), ("enemies", new[] { prefabs[0], prefabs[1] }));
 
-            GameObject bolt = Prefab("Trap Bolt");
-            Renderer(bolt, "Trap Bolt");
+            GameObject bolt = VisiblePrefab("Trap Bolt");
             Add<Rigidbody>(bolt, ("useGravity", false));
             Add<BoxCollider>(bolt, ("size", new Vector3(0.3f, 0.3f, 0.3f)));
             Add<EnemyProjectile>(bolt);

@@ -87,9 +87,8 @@ namespace Example
             Button(Text("Quit Game", pausePanel, "Quit Game").gameObject, pause.QuitGame);
             pausePanel.SetActive(false);
 
-            GameObject key = Prefab("Key");
+            GameObject key = VisiblePrefab("Key");
             Add<SphereCollider>(key, ("isTrigger", true), ("radius", 0.5f));
-            Renderer(key, "Key");
             Add<KeyPickUp>(key);
             GameObject spawner = Make("Key Spawner");
             List<GameObject> points = new List<GameObject>
@@ -102,6 +101,7 @@ namespace Example
 
             GameObject endPanel = Image("End Level", canvas).gameObject;
             GameObject exit = Box("Exit", new Vector3(0, 1, 18), new Vector3(3, 2, 2), null, true);
+            exit.tag = "Trigger";
             Add<AudioSource>(exit);
             EndLevel end = Add<EndLevel>(exit, ("clip", AudioClip.Create("Unlock")), ("endLeveCanvas", endPanel),
                 ("keyRequiredPrompt", Prompt("Key Required", canvas, "You need the key").gameObject),

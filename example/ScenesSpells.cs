@@ -10,8 +10,7 @@ namespace Example
     {
         static GameObject Particles(string name, float lifetime)
         {
-            GameObject go = Prefab(name);
-            Renderer(go, name);
+            GameObject go = VisiblePrefab(name);
             Add<ParticleSystem>(go);
             Add<ParticleDestroy>(go, ("timeTillDestroy", lifetime));
             return go;
@@ -35,12 +34,10 @@ namespace Example
             SpellUICooldownManager cooldowns = CooldownIcons(canvas);
 
             GameObject explosion = Particles("Fireball Explosion", 1f);
-            GameObject napalm = Prefab("Napalm");
-            Renderer(napalm, "Napalm");
+            GameObject napalm = VisiblePrefab("Napalm");
             Add<NapalmBurn>(napalm, ("Origin", true), ("fireballExplosionParticleSystem", Particles("Napalm Flames", 0.5f)));
-            GameObject fireball = Prefab("Fireball");
+            GameObject fireball = VisiblePrefab("Fireball");
             fireball.layer = SpellLayer;
-            Renderer(fireball, "Fireball");
             Add<Rigidbody>(fireball, ("useGravity", false));
             Add<SphereCollider>(fireball, ("radius", 0.25f));
             Add<ShootFireball>(fireball, ("OriginNapalm", napalm), ("fireballExplosionParticleSystem", explosion), ("fireballSpawnAnim", Curve()));
@@ -49,8 +46,7 @@ namespace Example
             Add<LineRenderer>(bolt, ("points", new[] { new Vector3(0.4f, -0.3f, 0.6f), new Vector3(-0.8f, 0.4f, 20) })).sharedMaterial = Material("Lightning");
             bolt.SetActive(false);
 
-            GameObject lance = Prefab("Frost Lance");
-            Renderer(lance, "Frost Lance");
+            GameObject lance = VisiblePrefab("Frost Lance");
             Add<AudioSource>(lance);
             Add<AudioSource>(Make("Frost Lance Left", lance, new Vector3(-1.5f, 1.2f, 2)));
             Add<AudioSource>(Make("Frost Lance Right", lance, new Vector3(1.5f, 1.2f, 2)));

@@ -12,7 +12,7 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] private string objectName;
 
-        public string name { get { return objectName; } set { objectName = value; } }
+        public virtual string name { get { return objectName; } set { objectName = value; } }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -99,7 +99,6 @@ namespace UnityEngine
         internal void Attach(Component c)
         {
             c.owner = this;
-            c.name = name;
             components.Add(c);
         }
 
@@ -170,6 +169,8 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
+        /// <summary>A component is named as its object.</summary>
+        public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
