@@ -11,12 +11,10 @@ namespace UnityEngine
     {
         public string name;
         public float length;
-        public bool IsName(string n) { return name == n; }
     }
 
     public class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -67,7 +65,6 @@ namespace UnityEngine
             current = s;
             stateTime = 0;
             entered = true;
-            foreach (StateMachineBehaviour b in s.behaviours) Engine.Guard(() => b.OnStateEnter(this, Info(s), 0));
         }
 
         void Exit()

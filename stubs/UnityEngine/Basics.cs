@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float timeScale = 1f;
-        public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 
         internal static void Reset()
         {
@@ -138,7 +137,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Values()[key] = value; Save(); }
         public static int GetInt(string key) { return Values().TryGetValue(key, out int v) ? v : 0; }
-        public static bool HasKey(string key) { return Values().ContainsKey(key); }
         public static void DeleteAll() { Values().Clear(); Save(); }
     }
 

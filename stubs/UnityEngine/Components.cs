@@ -43,7 +43,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
 
         /// <summary>Host-only: what played, in order.</summary>
         public static readonly List<string> Played = new List<string>();
@@ -66,14 +65,12 @@ namespace UnityEngine
         public Material(Material source) { name = source.name; colors = new Dictionary<string, Color>(source.colors); }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : new Color(0, 0, 0, 0); }
         public void SetColor(string property, Color color) { colors[property] = color; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
     }
 
     public class Renderer : Component
     {
         [SerializeField] private Material sharedMat;
         [NonSerialized] private bool instanced;
-        public bool enabled = true;
 
         public Material sharedMaterial { get { return sharedMat; } set { sharedMat = value; instanced = false; } }
 
@@ -111,7 +108,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public Vector3[] points = new Vector3[2];
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public Vector3 GetPosition(int index) { return points[index]; }
     }
@@ -121,7 +117,6 @@ namespace UnityEngine
         [NonSerialized] private bool playing;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
-        public void Stop() { playing = false; }
     }
 
     public class TerrainLayer : Object
@@ -197,7 +192,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToList()) Engine.Guard(() => a()); }
     }
 

@@ -32,8 +32,6 @@ namespace UnityEngine
         /// <summary>Smallest move that takes this shape out of the other, or zero when they are apart.</summary>
         internal abstract Vector3 PushOut(Collider other);
 
-        public Vector3 ClosestPointOnBounds(Vector3 p) { return ClosestPoint(p); }
-
         internal bool Overlaps(Collider other, float margin)
         {
             if (other is SphereCollider s)
@@ -184,7 +182,6 @@ namespace UnityEngine
         public Collider collider;
         public Rigidbody rigidbody;
         public ContactPoint[] contacts;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct RaycastHit
@@ -239,8 +236,6 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
         static List<Collider> LiveColliders()
         {
