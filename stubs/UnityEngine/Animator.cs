@@ -79,8 +79,7 @@ namespace UnityEngine
         {
             State s = current;
             foreach (var e in s.events.Where(e => e.time > from && e.time <= to).ToList())
-                foreach (Component c in gameObject.components.ToList())
-                    if (c is MonoBehaviour mb && Engine.FindMethod(c.GetType(), e.method) != null) Engine.Invoke(mb, e.method);
+                Engine.Send(gameObject, e.method);
         }
 
         void Advance(float dt)

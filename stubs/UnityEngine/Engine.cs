@@ -21,7 +21,7 @@ namespace UnityEngine
         static bool loading;
         static float fixedAccumulator;
 
-        /// <summary>Host-only: runs after each Update pass (the physics, animator and tween stand-ins hook in here).</summary>
+        /// <summary>Host-only: points in the frame where the physics, animator and tween stand-ins hook in.</summary>
         public static event Action AfterFixedStep, BeforeUpdate, AfterUpdate, AfterCoroutines;
 
         static Engine()
@@ -48,10 +48,7 @@ namespace UnityEngine
         /// <summary>Host-only: clears the engine's state between runs (tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in scene) MarkDestroyed(go);
-            scene.Clear();
-            coroutines.Clear();
-            toDestroy.Clear();
+            ClearScene();
             fixedAccumulator = 0;
             quitRequested = false;
             Time.Reset();
@@ -111,14 +108,6 @@ namespace UnityEngine
                 MethodInfo m = FindMethod(c.GetType(), message);
                 if (m != null) Call(b, m, args);
             }
-        }
-
-        /// <summary>Calls a method on one behaviour by name, private ones too (used by animation events).</summary>
-        public static void Invoke(Behaviour b, string method, params object[] args)
-        {
-            MethodInfo m = FindMethod(b.GetType(), method);
-            if (m != null) Call(b, m, args);
-            else Debug.LogError("'" + b.GetType().Name + "' has no method '" + method + "'");
         }
 
         static void Broadcast(string message, bool startedOnly)
@@ -250,6 +239,14 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) MarkDestroyed(child.gameObject);
         }
 
+        static void ClearScene()
+        {
+            foreach (GameObject go in scene) MarkDestroyed(go);
+            scene.Clear();
+            coroutines.Clear();
+            toDestroy.Clear();
+        }
+
         static void RemoveDestroyed()
         {
             foreach (Object obj in toDestroy.ToList())
@@ -273,10 +270,7 @@ namespace UnityEngine
         /// <summary>Host-only: destroys the scene's objects and runs a scene builder, then OnValidate and Awake.</summary>
         internal static void LoadScene(Action builder)
         {
-            foreach (GameObject go in scene) MarkDestroyed(go);
-            scene.Clear();
-            coroutines.Clear();
-            toDestroy.Clear();
+            ClearScene();
             ResetSceneHooks?.Invoke();
             loading = true;
             try { builder(); }
@@ -288,10 +282,13 @@ namespace UnityEngine
         /// <summary>Host-only: stand-ins that hold per-scene state (tweens, contacts) clear it on a load.</summary>
         public static event Action ResetSceneHooks;
 
+        /// <summary>One frame is 1/60 s, or 1/targetFrameRate when that is set.</summary>
+        static float FrameLength() { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60); }
+
         /// <summary>Host-only: runs one frame.</summary>
         public static void Step()
         {
-            float frame = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+            float frame = FrameLength();
             Time.unscaledDeltaTime = frame;
             RunStarts();
             fixedAccumulator += frame * Time.timeScale;
@@ -320,7 +317,7 @@ namespace UnityEngine
         /// <summary>Host-only: runs frames for a span of unscaled seconds.</summary>
         public static void Run(float seconds)
         {
-            float frame = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+            float frame = FrameLength();
             for (float t = 0; t < seconds - 1e-4f && !quitRequested; t += frame) Step();
         }
     }

@@ -216,7 +216,6 @@ namespace UnityEngine
         internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
         internal float resumeTime;
         internal int resumeFrame;
-        internal bool unscaled;
         internal bool stopped;
     }
 

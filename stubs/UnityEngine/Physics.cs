@@ -241,9 +241,8 @@ namespace UnityEngine
         {
             List<Collider> list = new List<Collider>();
             foreach (GameObject go in Engine.SceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Collider col && col.Live) list.Add(col);
+                foreach (Component c in go.components)
+                    if (c is Collider col && col.Live) list.Add(col);
             return list;
         }
 
