@@ -62,6 +62,7 @@ namespace Example
         static partial void FloorEnemies(GameObject player)
         {
             Physics.IgnoreLayerCollision(EnemyLayer, EnemyProjectileLayer);
+            Physics.IgnoreLayerCollision(TriggerLayer, EnemyProjectileLayer);
 
             GameObject fireball = Projectile("Enemy Fireball", 0.3f, false);
             Add<EnemyFireballTest>(fireball, ("fireballSpawnAnim", Curve()));
@@ -97,6 +98,7 @@ namespace Example
 
             GameObject ambush = Make("Ambush Room", null, new Vector3(-14, 1, 14));
             ambush.tag = "Trigger";
+            ambush.layer = TriggerLayer;
             Add<BoxCollider>(ambush, ("isTrigger", true), ("size", new Vector3(10, 2, 10)));
             Corners(ambush, new Vector3(-4, -0.5f, -4), new Vector3(4, -0.5f, 4));
             Add<SpawnBoxEnemyCount>(ambush, ("maxEnemies", 3), ("enemies", new[] { prefabs[0], prefabs[1] }));

@@ -10,7 +10,7 @@ namespace Example
 {
     public static partial class Scenes
     {
-        public const int PlayerLayer = 8, EnemyLayer = 9, EnemyProjectileLayer = 10, SpellLayer = 11, ProbeLayer = 12;
+        public const int PlayerLayer = 8, EnemyLayer = 9, EnemyProjectileLayer = 10, SpellLayer = 11, ProbeLayer = 12, TriggerLayer = 13;
 
         static GameObject Box(string name, Vector3 at, Vector3 size, GameObject parent = null, bool trigger = false)
         {
@@ -102,6 +102,7 @@ namespace Example
             GameObject endPanel = Image("End Level", canvas).gameObject;
             GameObject exit = Box("Exit", new Vector3(0, 1, 18), new Vector3(3, 2, 2), null, true);
             exit.tag = "Trigger";
+            exit.layer = TriggerLayer;
             Add<AudioSource>(exit);
             EndLevel end = Add<EndLevel>(exit, ("clip", AudioClip.Create("Unlock")), ("endLeveCanvas", endPanel),
                 ("keyRequiredPrompt", Prompt("Key Required", canvas, "You need the key").gameObject),

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -152,6 +153,18 @@ namespace Tests
             player.position = new Vector3(-14, 0, 14);
             Do("wait 0.1");
             Assert.Equal(7, GameObject.FindGameObjectsWithTag("Enemy").Length);
+
+            foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy"))
+                if (e.name != "Ranged Enemy(Clone)" || e.transform.position.x > -9) Object.Destroy(e);
+            Do("wait 0.1");
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Enemy"));
+            TextWriter output = System.Console.Out;
+            StringWriter log = new StringWriter();
+            System.Console.SetOut(log);
+            Do("wait 5");
+            System.Console.SetOut(output);
+            Assert.Contains("Player took 10 damage.", log.ToString());
+            Assert.True(Find<Image>("Health Bar").fillAmount < 1);
 
             Load(3);
             Assert.Equal(new[] { 150, 120, 90 }, Build.Get<Enemy[]>(Find<EnemyHealthChanger>("Enemy Health Changer"), "enemies").Select(e => e.maxHealth));
