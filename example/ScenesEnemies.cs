@@ -59,7 +59,7 @@ namespace Example
             Make(area.name + " Corner B", area, b);
         }
 
-        static partial void FloorEnemies(GameObject player)
+        static partial void FloorEnemies()
         {
             Physics.IgnoreLayerCollision(EnemyLayer, EnemyProjectileLayer);
             Physics.IgnoreLayerCollision(TriggerLayer, EnemyProjectileLayer);

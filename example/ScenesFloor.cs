@@ -112,10 +112,10 @@ namespace Example
             Button(Text("Leave Tower", endPanel, "Leave Tower").gameObject, end.LeaveTower);
 
             FloorSpells(player, cam, canvas, ui);
-            FloorEnemies(player);
+            FloorEnemies();
         }
 
         static partial void FloorSpells(GameObject player, GameObject cam, GameObject canvas, UIManager ui);
-        static partial void FloorEnemies(GameObject player);
+        static partial void FloorEnemies();
     }
 }

@@ -63,6 +63,8 @@ namespace Tests
         public void BarrierGrowsGlowsThenBreaks()
         {
             Floor(1);
+            Spawn(1, new Vector3(0, 0, 9), 180);
+            Do("wait 0.1");
             AudioSource.Played.Clear();
             Do("mouse 1");
             GameObject shield = Find("Barrier Shield(Clone)");
@@ -73,8 +75,14 @@ namespace Tests
             Assert.Equal(1.2f, shield.transform.localScale.x, 3);
             Assert.Equal(0.38f, light.intensity, 3);
 
-            EnemyController enemy = Spawn(1, new Vector3(0, 0, 9), 180);
-            Do("wait 3");
+            float reached = float.NaN;
+            for (int frame = 0; frame < 180; frame++)
+            {
+                Engine.Step();
+                GameObject fireball = Find("Enemy Fireball(Clone)");
+                if (fireball != null) reached = fireball.transform.position.z;
+            }
+            Assert.InRange(reached, 2, 4);
             Assert.Equal(100, PlayerManager.health);
             Do("wait 0.7");
             Assert.True(shield.transform.localScale.x < 1.2f);
@@ -107,8 +115,10 @@ namespace Tests
             Assert.Null(Find("Gravity Well Particles(Clone)"));
 
             Floor(2);
-            Do("look 0 -80", "mouse 1", "look 0 160", "mouse 1", "wait 0.1");
-            Assert.Equal(1, Count(g => g.name == "Gravity Well(Clone)"));
+            Do("look 0 80", "mouse 1", "wait 0.1");
+            Assert.Null(Find("Gravity Well(Clone)"));
+            Do("look 0 -160", "mouse 1", "wait 0.1");
+            Assert.NotNull(Find("Gravity Well(Clone)"));
         }
 
         [Fact]

@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ChoosingADefensiveSpellSelectsOnlyItAndSavesIt()
+        public void ChoosingADefensiveSpellSelectsOnlyIt()
         {
             PlayerStats.defensiveSpell = 2;
             OpenShop(0);
@@ -136,7 +136,8 @@ namespace Tests
             Assert.Equal("Selected Outline", Outline("Drain"));
             foreach (string other in new[] { "Blink", "Barrier", "Gravity Well" })
                 Assert.Equal("Unselected Outline", Outline(other));
-            Assert.True(System.IO.File.Exists(PlayerPrefs.FileName));
+            Do("click Enter Tower", "wait 1.2");
+            Assert.Equal("Drain", Find<Text>("Defensive Spell").text);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for The First Person's controller (TheFirstPerson.FPSController, TFPExtension, TFPData,
 // TFPInfo): looks, walks and jumps from Unity's input, then calls its extensions. Written from its
-// callers (EndLevel, PauseMenu, JumpSound) and ../shared/DESIGN.md, not from the asset's code.
+// callers (EndLevel, PauseMenu, JumpSound) and the host, not from the asset's code.
 using UnityEngine;
 
 namespace TheFirstPerson

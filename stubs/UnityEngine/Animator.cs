@@ -1,6 +1,6 @@
 // Stand-in for Unity's Animator and StateMachineBehaviour: plain states with a length, state
-// behaviours and animation events, bool parameters and triggers, as ../shared/DESIGN.md sets out.
-// Written from the calls in src/, not from Unity's code.
+// behaviours and animation events, bool parameters and triggers. Written from the calls in src/
+// and the host, not from Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;

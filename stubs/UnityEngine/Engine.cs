@@ -1,6 +1,6 @@
 // Host-only stand-in for Unity's player loop: the scene's objects, the lifecycle messages in
 // Unity's order, coroutines, destruction, scene loading and the frame step. Written from
-// ../shared/DESIGN.md, not from Unity's code.
+// the calls in src/ and the host, not from Unity's code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -302,7 +302,6 @@ namespace UnityEngine
             }
             Time.deltaTime = frame * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += frame;
             BeforeUpdate?.Invoke();
             Broadcast("Update", true);
             AfterUpdate?.Invoke();

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics (Collider, BoxCollider, SphereCollider, Rigidbody, Physics queries,
-// trigger and collision messages): a plain axis-aligned model written from ../shared/DESIGN.md and
-// the calls in src/, not from Unity's or PhysX's code.
+// trigger and collision messages): a plain axis-aligned model written from the calls in src/ and the
+// host, not from Unity's or PhysX's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -153,7 +153,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public float drag;
         [NonSerialized] internal Vector3 pendingAcceleration;
 
@@ -260,7 +259,6 @@ namespace UnityEngine
             List<Collider> colliders = LiveColliders();
             foreach (Rigidbody rb in colliders.Select(c => c.attachedRigidbody).Where(r => r != null).Distinct().ToList())
             {
-                if (rb.isKinematic) { rb.pendingAcceleration = Vector3.zero; continue; }
                 rb.velocity += ((rb.useGravity ? gravity : Vector3.zero) + rb.pendingAcceleration) * dt;
                 rb.pendingAcceleration = Vector3.zero;
                 rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
