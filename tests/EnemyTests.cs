@@ -155,7 +155,7 @@ namespace Tests
             Assert.Equal(7, GameObject.FindGameObjectsWithTag("Enemy").Length);
 
             foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemy"))
-                if (e.name != "Ranged Enemy(Clone)" || e.transform.position.x > -9) Object.Destroy(e);
+                if (e.name != "Ranged Enemy(Clone)" || e.transform.position.z < 9) Object.Destroy(e);
             Do("wait 0.1");
             Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Enemy"));
             TextWriter output = System.Console.Out;
