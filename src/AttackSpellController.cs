@@ -142,6 +142,8 @@ public class AttackSpellController : MonoBehaviour
                     // The piercing bolt hits everything within 20 units. 20 also serves as the
                     // drawn length when nothing blocks it.
                     RaycastHit[] hits = Physics.RaycastAll(cam.transform.position, cam.transform.forward, 20);
+                    // RaycastAll returns hits in no set order; nearest first, so the first wall stops the bolt.
+                    System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
                     float offset = 20;
                     for (int i = 0; i < hits.Length; i++)
                     {
@@ -183,6 +185,8 @@ public class AttackSpellController : MonoBehaviour
                     lightningBolt.GetComponentInChildren<LineRenderer>().SetPosition(1, new Vector3(-0.8f, 0.4f, offset));
                     StartCoroutine(ActivateBolt());
                     
+                    cooldown = spellStatsCalc.GetThunderboltCooldown(thunderboltLevel);
+                    spellUICooldownMan.StartThunderboltCooldownAnimation();
                 }
                 else if (selectedSpell == 1)
                 {

@@ -70,7 +70,8 @@ public class DashCollider : MonoBehaviour
             }
         }
 
-        objectsThatAreTooClose.Clear();
+        // The flag follows the tracked objects that are still there.
+        closeToObject = objectsThatAreTooClose.Count > 0;
 
         return closeToObject;
     }

@@ -106,6 +106,8 @@ public class DefensiveSpellButton : MonoBehaviour
     private void StartSelectAnimation()
     {
         Debug.Log("Changed Material of button to selected");
+        // A hover tween still running would otherwise end after this one and keep its scale.
+        transform.DOKill();
         transform.DOScale(selectedScaleChangeVector, selectedAnimationTime)
             .SetEase(selectAnimCurve)
             .SetUpdate(true);                                               // ignore timescale
@@ -114,8 +116,7 @@ public class DefensiveSpellButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the material changes here. The button keeps its selected scale until a hover exit
-    /// scales it back.
+    /// Only the material changes here; UnselectSpell scales a selected button back.
     /// </summary>
     private void StartUnselectAnimation()
     {
@@ -131,6 +132,13 @@ public class DefensiveSpellButton : MonoBehaviour
 
     public void UnselectSpell()
     {
+        // A selected button shrinks back to its original scale.
+        if (selected)
+        {
+            transform.DOScale(defSpellButtonOriginalScale, hoverAnimationTime)
+                .SetEase(Ease.OutCubic)
+                .SetUpdate(true);                                           // ignore timescale
+        }
         selected = false;
         StartUnselectAnimation();
     }

@@ -23,6 +23,8 @@ public class DrainOrb : MonoBehaviour
     [SerializeField]
     private float orbDestroyTime = 0.25f;
 
+    private bool collided;
+
     private void Start()
     {
         scaleOrbUp();
@@ -30,6 +32,10 @@ public class DrainOrb : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
+        // Only the first contact drains and starts the shrink.
+        if (collided) { return; }
+        collided = true;
+
         if (collision.gameObject.CompareTag("Enemy"))
         {
             Debug.Log("Collided with ENEMY");
@@ -50,7 +56,7 @@ public class DrainOrb : MonoBehaviour
             playerHealth.AddHealth(drainAmount);
         }
 
-        // Every collision, enemy or not, shrinks the orb to zero over orbDestroyTime and then
+        // The first collision, enemy or not, shrinks the orb to zero over orbDestroyTime and then
         // destroys it.
         transform.DOScale(new Vector3(0, 0, 0), orbDestroyTime)
             .SetEase(orbDestroyAnimCurve)

@@ -95,6 +95,8 @@ public class EnemyController : MonoBehaviour
             }
             burnTime -= Time.deltaTime;
         }
+        // Burn and napalm lower health directly, so a death they cause is handled here.
+        if (health <= 0 && !isDead) { TakeDamage(0); }
 
         // Ailments tick and the bar updates even after death.
         healthBar.fillAmount = health / enemy.maxHealth;
@@ -228,6 +230,8 @@ public class EnemyController : MonoBehaviour
             if(!isDead){
                 SpawnMoneyBag();
             }
+            // A pending attack dies with the enemy.
+            if (_coroutine != null) { StopCoroutine(_coroutine); }
             animator.SetTrigger("death");
             isDead = true;
         }

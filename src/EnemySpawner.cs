@@ -28,8 +28,11 @@ public class EnemySpawner : MonoBehaviour
         InitializeSpawnBoxes();
         foreach(SpawnBox box in spawnBoxes){
             int enemyCount = 0;
-            // Keeps sampling until enough free spots are found; a fully blocked area never exits.
-            while(enemyCount < box.maxEnemies){
+            int attempts = 0;
+            // Keeps sampling until enough free spots are found, giving up after 100 tries per enemy
+            // so a crowded area can't freeze the game.
+            while(enemyCount < box.maxEnemies && attempts < box.maxEnemies * 100){
+                attempts++;
                 Vector2 randPoint = box.GetRandomPoint();
                 if(CheckPosition(randPoint)){
                     SpawnRandomEnemy(randPoint);
@@ -67,7 +70,7 @@ public class EnemySpawner : MonoBehaviour
     void SpawnRandomEnemy(Vector2 _pos)
     {
         int rand = Random.Range(0, enemies.Length);
-        // Enemies are placed at height 0, with an all-zero quaternion.
-        Instantiate(enemies[rand], new Vector3(_pos.x, 0f, _pos.y), new Quaternion(0,0,0,0));
+        // Enemies are placed at height 0, unrotated.
+        Instantiate(enemies[rand], new Vector3(_pos.x, 0f, _pos.y), Quaternion.identity);
     }
 }

@@ -49,15 +49,13 @@ public class GravityWell : MonoBehaviour
     
     private void CreateGravityWell()
     {
-        // The cooldown animation starts before the raycast, so it plays even when the ray hits
-        // nothing and no well is spawned.
-        spellUICooldownMan.StartDefensiveSpellAnimation();
         RaycastHit hit;
-        // Range is 500 units; on a miss nothing spawns and the cooldown is not started, so the
-        // spell stays ready.
+        // Range is 500 units; on a miss nothing spawns and neither the cooldown nor its animation
+        // starts, so the spell stays ready.
         if (Physics.Raycast(playerCamera.transform.position, playerCamera.transform.forward, out hit, 500f,raycastlayerMask))
         {
             Debug.Log("ray hit " + hit.transform.name + ", and on layer " + hit.transform.gameObject.layer);
+            spellUICooldownMan.StartDefensiveSpellAnimation();
 
             Vector3 summonPoint = hit.point;
 

@@ -63,6 +63,10 @@ public static class PlayerStats
         fireballLevel = 0;
         frostLanceLevel = 0;
         thunderboltLevel = 0;
+        // A new run starts with full health, the first defensive spell and no upgrades.
+        health = 100;
+        defensiveSpell = 0;
+        isNapalm = isPyromaniac = isKillerShock = isSkySplitter = isSnowflakeSpears = isBlizzardBallet = false;
         // Cooldowns are recomputed from the reset levels so they match level 0.
         SpellStatsCalculator spellCalc = new SpellStatsCalculator();
         fireballCooldown = spellCalc.GetFireballCooldown(fireballLevel);

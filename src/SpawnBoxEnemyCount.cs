@@ -64,7 +64,7 @@ public class SpawnBoxEnemyCount : MonoBehaviour
     private void SpawnRandomEnemy(Vector3 _pos)
     {
         int index = Random.Range(0, enemies.Length);
-        Instantiate(enemies[index], _pos, new Quaternion(0, 0, 0, 0));
+        Instantiate(enemies[index], _pos, Quaternion.identity);
     }
 
     private void OnTriggerEnter(Collider other)
@@ -73,9 +73,12 @@ public class SpawnBoxEnemyCount : MonoBehaviour
         if (other.CompareTag("Player") && isSpawned == false)
         {
             int enemiesSpawned = 0;
-            // Keeps sampling points until maxEnemies free points have been used.
-            while(enemiesSpawned < maxEnemies)
+            int attempts = 0;
+            // Keeps sampling points until maxEnemies free points have been used, giving up after 100
+            // tries per enemy so a box with no free point can't freeze the game.
+            while(enemiesSpawned < maxEnemies && attempts < maxEnemies * 100)
             {
+                attempts++;
                 Vector3 spawnPoint = spawnBox.GetRandomPoint();
                 if (CheckPosition(spawnPoint))
                 {

@@ -43,6 +43,9 @@ public class SpellInfoManager : MonoBehaviour
 
     void Update()
     {
+        // The test keys work only in development builds, never in a player's game.
+        if (!Debug.isDebugBuild) { return; }
+
         // for testing to get money
         if (Input.GetKeyDown(KeyCode.Alpha1))
         {
@@ -59,7 +62,8 @@ public class SpellInfoManager : MonoBehaviour
     public void ShowSpellInfo(int spellIndex)
     {
         // Indices: 0 Fire Ball, 1 Thunderbolt, 2 Frost Lance, 3 Blink, 4 Barrier, 5 Gravity Well,
-        // 6 Drain.
+        // 6 Drain. The texts a spell doesn't fill stay empty.
+        HideSpellInfo();
         switch (spellIndex)
         {
             case 0:
@@ -76,8 +80,6 @@ public class SpellInfoManager : MonoBehaviour
                 {
                     nextUpDamage.text = "Next Upgrade: -";
                 }
-                // Only Thunderbolt writes nextCooldown; other cases leave whatever an earlier
-                // spell put there.
                 currentCooldown.text = "Cooldown: " + spellStatsCalc.GetFireballCooldown(PlayerStats.fireballLevel) + " seconds";
                 break;
             case 1:
@@ -121,8 +123,6 @@ public class SpellInfoManager : MonoBehaviour
             case 3:
                 spellNameText.text = "Blink";
                 spellDescriptionText.text = blinkSpellDescription.ToString();
-                // Cooldown fields are not cleared for these spells, so text from the previous
-                // selection remains.
                 currentDamage.text = "";
                 nextUpDamage.text = "";
                 break;

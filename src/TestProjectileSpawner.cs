@@ -9,6 +9,13 @@ public class TestProjectileSpawner : MonoBehaviour
     [SerializeField] private Vector3 force;
     [SerializeField] private GameObject bulletSpawn;
     [SerializeField] private float projectileCooldown = 3f;
+    private float interval;
+
+    void Start()
+    {
+        interval = projectileCooldown;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -16,9 +23,8 @@ public class TestProjectileSpawner : MonoBehaviour
         if (projectileCooldown < 0f)
         {
             SpawnProjectile();
-            // Resets to a fixed 3, so after the first shot the inspector value no longer sets the
-            // interval.
-            projectileCooldown =3f;
+            // Every shot waits the cooldown set in the inspector again.
+            projectileCooldown = interval;
         }
     }
 

@@ -111,8 +111,7 @@ public class UpgradeButton : MonoBehaviour
         upgradeButtonOriginalScale = upgradeButton.transform.localScale;
         iconButtonOriginalScale = transform.localScale;
 
-        // Both the upgrade button and the icon use this target, so it is based on the upgrade
-        // button's original size.
+        // The upgrade button grows to this on hover; a selected icon grows from its own size.
         selectedScaleChangeVector = upgradeButtonOriginalScale * selectedScale;
 
         hoverScaleChangeVector = iconButtonOriginalScale * hoverScale;
@@ -192,7 +191,8 @@ public class UpgradeButton : MonoBehaviour
         selected = true;
 
 
-        transform.DOScale(selectedScaleChangeVector, selectedAnimationTime).SetUpdate(true).SetEase(selectAnimCurve);
+        transform.DOKill();
+        transform.DOScale(iconButtonOriginalScale * selectedScale, selectedAnimationTime).SetUpdate(true).SetEase(selectAnimCurve);
         ActivateSelectOutlineEffects();
     }
 
@@ -208,6 +208,10 @@ public class UpgradeButton : MonoBehaviour
 
     private void ActivateUnselectAnimation()
     {
+        // A selected icon shrinks back to its original scale.
+        if (selected)
+            transform.DOScale(iconButtonOriginalScale, animationTime).SetUpdate(true).SetEase(Ease.OutCubic);
+
         selected = false;
 
         outlineEffect.material = unselectedSpellIconMaterial;

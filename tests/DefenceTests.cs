@@ -57,6 +57,15 @@ namespace Tests
             Assert.Equal(stop, player.position.z, 2);
             Do("wait 4", "mouse 1", "wait 0.3");
             Assert.Equal(stop, player.position.z, 2);
+
+            player = Floor(0);
+            GameObject left = Build.Make("Left Crate", null, new Vector3(-0.2f, 1.2f, 1));
+            Build.Add<BoxCollider>(left, ("size", new Vector3(0.2f, 0.2f, 0.2f)));
+            Build.Add<BoxCollider>(Build.Make("Right Crate", null, new Vector3(0.2f, 1.2f, 1)), ("size", new Vector3(0.2f, 0.2f, 0.2f)));
+            Do("wait 0.1", "mouse 1", "wait 0.1");
+            left.transform.position = new Vector3(-0.2f, 1.2f, 8);
+            Do("wait 0.1", "mouse 1", "wait 0.3");
+            Assert.Equal(0f, player.position.z, 1);
         }
 
         [Fact]

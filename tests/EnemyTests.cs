@@ -133,6 +133,43 @@ namespace Tests
             Assert.True(bag == null);
             Assert.Equal(20, PlayerStats.demonSouls);
             Assert.Equal("20", Find<Text>("Coins").text);
+
+            EmptyFloor();
+            EnemyController burnt = Spawn(Melee, new Vector3(0, 0, 1.8f), 180);
+            Do("wait 0.5");
+            burnt.health = 2;
+            burnt.burnTime = 0.3f;
+            Do("wait 0.3");
+            Assert.Equal("death", burnt.GetComponent<Animator>().CurrentState);
+            Do("wait 0.8");
+            Assert.Equal(100, PlayerManager.health);
+        }
+
+        [Fact]
+        public void SpawningGivesUpWhereNoPointIsFree()
+        {
+            Transform player = EmptyFloor();
+            GameObject[] prefabs = Build.Get<GameObject[]>(Find<EnemySpawner>("Enemy Spawner"), "enemies");
+            GameObject low = Build.Make("Low Box", null, new Vector3(0, 1, 10));
+            Build.Add<BoxCollider>(low, ("isTrigger", true), ("size", new Vector3(4, 2, 4)));
+            Build.Make("Low Corner A", low, new Vector3(-1, -1, -1));
+            Build.Make("Low Corner B", low, new Vector3(1, -1, 1));
+            Build.Add<SpawnBoxEnemyCount>(low, ("maxEnemies", 2), ("enemies", new[] { prefabs[Melee] }));
+            GameObject crowded = Build.Make("Crowded Area", null, new Vector3(-10, 0, 10));
+            Build.Add<BoxCollider>(crowded, ("size", new Vector3(4, 4, 4)));
+            Build.Make("Crowded Corner A", crowded, new Vector3(-1, 0, -1));
+            Build.Make("Crowded Corner B", crowded, new Vector3(1, 0, 1));
+            Build.Add<SpawnBoxEnemyCount>(crowded, ("maxEnemies", 2), ("enemies", new GameObject[0]));
+            Build.Add<EnemySpawner>(Build.Make("Crowded Spawner"), ("enemies", prefabs), ("spawnAreas", new[] { crowded }));
+
+            System.Threading.Tasks.Task spawning = System.Threading.Tasks.Task.Run(() =>
+            {
+                Engine.Step();
+                player.position = new Vector3(0, 0, 10);
+                Do("wait 0.1");
+            });
+            Assert.True(spawning.Wait(10000));
+            Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
         }
 
         [Fact]

@@ -54,10 +54,15 @@ namespace Tests
             Assert.Equal(0.7f, Bar, 3);
 
             PlayerStats.SaveData();
+            PlayerStats.defensiveSpell = 2;
+            PlayerStats.isNapalm = true;
             player.TakeDamage(70);
             Do("wait 0.1");
             Assert.Equal("Gameover", Scene);
             Assert.Equal(0, PlayerStats.demonSouls);
+            Assert.Equal(100, PlayerStats.health);
+            Assert.Equal(0, PlayerStats.defensiveSpell);
+            Assert.False(PlayerStats.isNapalm);
             PlayerPrefs.Reload();
             Assert.Equal(0, PlayerPrefs.GetInt("Demon Souls"));
         }

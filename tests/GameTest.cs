@@ -17,10 +17,7 @@ namespace Tests
             File.Delete(PlayerPrefs.FileName);
             PlayerPrefs.Reload();
             PlayerStats.DeletePlayerData();
-            PlayerStats.health = 100;
-            PlayerStats.defensiveSpell = 0;
-            PlayerStats.isNapalm = PlayerStats.isPyromaniac = PlayerStats.isKillerShock = false;
-            PlayerStats.isSkySplitter = PlayerStats.isSnowflakeSpears = PlayerStats.isBlizzardBallet = false;
+            Debug.isDebugBuild = false;
             UnityEngine.Random.InitState(1);
             Host.Start();
         }

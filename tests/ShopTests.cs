@@ -112,9 +112,14 @@ namespace Tests
         }
 
         [Fact]
-        public void TestKeysAddSoulsAndWipeTheSave()
+        public void TestKeysWorkOnlyInADevelopmentBuild()
         {
             OpenShop(0, 3);
+            Do("key Alpha1", "key Alpha2");
+            Assert.Equal(0, PlayerStats.demonSouls);
+            Assert.Equal(3, PlayerStats.fireballLevel);
+
+            Debug.isDebugBuild = true;
             Do("key Alpha1");
             Assert.Equal(100, PlayerStats.demonSouls);
             PlayerPrefs.Reload();

@@ -153,9 +153,9 @@ namespace Tests
 
             PlayerStats.isSkySplitter = false;
             Floor(thunderbolt: 20);
+            Build.Add<BoxCollider>(Build.Make("Wall", null, new Vector3(0, 1, 15)), ("size", new Vector3(2, 4, 0.5f)));
             EnemyController front = Spawn(new Vector3(0, 0, 9));
             EnemyController back = Spawn(new Vector3(0, 0, 13));
-            Build.Add<BoxCollider>(Build.Make("Wall", null, new Vector3(0, 1, 15)), ("size", new Vector3(2, 4, 0.5f)));
             EnemyController beyond = Spawn(new Vector3(0, 0, 17));
             Do("key E", "mouse 0");
             Assert.Equal(85, front.health);

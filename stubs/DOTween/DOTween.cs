@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the tweens src/ starts (DOScale, DOMoveY, DOFade, DOIntensity)
-// with SetEase, SetUpdate, OnComplete and SetLoops. Written from its callers, not from DOTween's code.
+// with SetEase, SetUpdate, OnComplete and SetLoops, and DOKill. Written from its callers, not from DOTween's code.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,8 @@ namespace DG.Tweening
             }
         }
 
+        internal static void Kill(UnityEngine.Object target) { running.RemoveAll(t => t.target == target); }
+
         static void StepAll()
         {
             foreach (Tween t in running.ToList())
@@ -105,6 +107,9 @@ namespace DG.Tweening
         {
             return Tween.Start(target, target.localScale, endValue, duration, v => target.localScale = v);
         }
+
+        /// <summary>Stops the target's running tweens where they are.</summary>
+        public static void DOKill(this Transform target) { Tween.Kill(target); }
 
         public static Tween DOScale(this Transform target, float endValue, float duration)
         {

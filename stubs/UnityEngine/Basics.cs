@@ -101,6 +101,8 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>False, as in a player's build; host-only setter, for a test of development-build code.</summary>
+        public static bool isDebugBuild { get; set; }
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }

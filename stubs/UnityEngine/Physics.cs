@@ -370,9 +370,10 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
+        /// <summary>In the order the colliders were made, not by distance: Unity sets no order either.</summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            return Cast(origin, direction, maxDistance, layerMask).OrderBy(h => h.distance).ToArray();
+            return Cast(origin, direction, maxDistance, layerMask).ToArray();
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
