@@ -153,6 +153,7 @@ namespace Tests
 
             PlayerStats.isSkySplitter = false;
             Floor(thunderbolt: 20);
+            // Made before the enemies, so RaycastAll, which keeps the colliders' order, lists the wall first.
             Build.Add<BoxCollider>(Build.Make("Wall", null, new Vector3(0, 1, 15)), ("size", new Vector3(2, 4, 0.5f)));
             EnemyController front = Spawn(new Vector3(0, 0, 9));
             EnemyController back = Spawn(new Vector3(0, 0, 13));
