@@ -109,11 +109,11 @@ public class AttackSpellController : MonoBehaviour
 
                     //instantiate a fireball and set the velocity according to the type and direction the player is facing
 
-                    Rigidbody tempFireball = Instantiate(originFireball, cam.transform.position + cam.transform.forward / 12, cam.transform.rotation).GetComponent<Rigidbody>();       
+                    Rigidbody fireball = Instantiate(originFireball, cam.transform.position + cam.transform.forward / 12, cam.transform.rotation).GetComponent<Rigidbody>();       
                     // The spawn sits forward/12 ahead of the camera, and the fireball travels at
                     // 20 units per second along the camera's facing.
-                    tempFireball.velocity = tempFireball.transform.forward * 20;
-                    tempFireball.gameObject.GetComponent<ShootFireball>().pyroBuff = pyroBuff;
+                    fireball.velocity = fireball.transform.forward * 20;
+                    fireball.gameObject.GetComponent<ShootFireball>().pyroBuff = pyroBuff;
 
 
 
@@ -206,7 +206,7 @@ public class AttackSpellController : MonoBehaviour
                         lightningBolt.SetActive(true);
                         float offset = Vector3.Distance(transform.position, hit.transform.position);
                         // The beam start is saved here and restored after the hit handling.
-                        Vector3 temp = lightningBolt.GetComponentInChildren<LineRenderer>().GetPosition(0);
+                        Vector3 beamStart = lightningBolt.GetComponentInChildren<LineRenderer>().GetPosition(0);
 
                         if (hit.rigidbody != null && hit.rigidbody.gameObject.tag == "Enemy")
                         {
@@ -248,7 +248,7 @@ public class AttackSpellController : MonoBehaviour
                                 }
                             }
                         }
-                        lightningBolt.GetComponentInChildren<LineRenderer>().SetPosition(0,temp);
+                        lightningBolt.GetComponentInChildren<LineRenderer>().SetPosition(0,beamStart);
                         lightningBolt.GetComponentInChildren<LineRenderer>().SetPosition(1, new Vector3(-0.8f, 0.4f, offset));
                         StartCoroutine(ActivateBolt());
                     }
@@ -266,13 +266,13 @@ public class AttackSpellController : MonoBehaviour
 
                 else if (selectedSpell == 2)
                 {
-                    // Snapshot of the enemies at cast time. thingy runs parallel to it and marks
+                    // Snapshot of the enemies at cast time. alreadyHit runs parallel to it and marks
                     // who has already taken lance damage during this cast.
                     GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
-                    bool[] thingy = new bool[GameObject.FindGameObjectsWithTag("Enemy").Length];
-                    for (int i = 0; i < thingy.Length; i++)
+                    bool[] alreadyHit = new bool[enemies.Length];
+                    for (int i = 0; i < alreadyHit.Length; i++)
                     {
-                        thingy[i] = false;
+                        alreadyHit[i] = false;
                     }
 
 
@@ -302,22 +302,22 @@ public class AttackSpellController : MonoBehaviour
                                         blizzardTime = 2;
                                     }
 
-                                    bool tempB = false;
+                                    bool hitThisCast = false;
                                     for (int k = 0; k < enemies.Length; k++)
                                     {
-                                        if (enemies[k] == hits[j].rigidbody.gameObject && thingy[k] == true)
+                                        if (enemies[k] == hits[j].rigidbody.gameObject && alreadyHit[k] == true)
                                         {
-                                            tempB = true;
+                                            hitThisCast = true;
                                         }
-                                        else if (enemies[k] == hits[j].rigidbody.gameObject && thingy[k] == false)
+                                        else if (enemies[k] == hits[j].rigidbody.gameObject && alreadyHit[k] == false)
                                         {
-                                            thingy[k] = true;
+                                            alreadyHit[k] = true;
                                         }
                                     }
                                     // Each enemy in the snapshot takes damage, slow and knockback
                                     // once per cast. An enemy missing from the snapshot is never
                                     // marked, so it is hit on every ray that reaches it.
-                                    if (tempB == false)
+                                    if (hitThisCast == false)
                                     {
                                         if (!PlayerStats.isSnowflakeSpears && frostLanceLevel >= 5)
                                         {
@@ -335,13 +335,13 @@ public class AttackSpellController : MonoBehaviour
                     if(PlayerStats.isSnowflakeSpears && frostLanceLevel >= 5)
                     {
                         // The 3.6 length matches the depth of the sweep above.
-                        RaycastHit[] hits1 = Physics.RaycastAll(transform.position + transform.up * 1.2f, transform.forward, 3.6f);
+                        RaycastHit[] spearHits = Physics.RaycastAll(transform.position + transform.up * 1.2f, transform.forward, 3.6f);
 
-                            for (int k = 0; k < hits1.Length; k++)
+                            for (int k = 0; k < spearHits.Length; k++)
                             {
-                                if (hits1[k].rigidbody != null && hits1[k].rigidbody.gameObject.tag == "Enemy")
+                                if (spearHits[k].rigidbody != null && spearHits[k].rigidbody.gameObject.tag == "Enemy")
                                 {
-                                    hits1[k].rigidbody.gameObject.GetComponent<EnemyController>().TakeDamage(5);
+                                    spearHits[k].rigidbody.gameObject.GetComponent<EnemyController>().TakeDamage(5);
                                 }
                             }
                     }
