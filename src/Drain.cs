@@ -63,10 +63,10 @@ public class Drain : MonoBehaviour
         // units per second.
         drainOrb.GetComponent<Rigidbody>().AddForce(drainOrbSpeed * playerCamera.transform.forward, ForceMode.Impulse);
 
-        StartCoroutine(GravityWellCooldown());
+        StartCoroutine(DrainCooldown());
     }
 
-    IEnumerator GravityWellCooldown()
+    IEnumerator DrainCooldown()
     {
         isDrainReady = false;
         yield return new WaitForSeconds(drainSpellCooldown);

@@ -28,7 +28,7 @@ public class EnemyController : MonoBehaviour
     [SerializeField] List<GameObject> moneyBags;
 
     Transform player;
-    Coroutine _coroutine;
+    Coroutine attackCoroutine;
     Rigidbody rb;
 
     //ailments
@@ -110,8 +110,8 @@ public class EnemyController : MonoBehaviour
             if (readyToAttack)
             {
                 // Any stale attack coroutine is stopped before a new one starts.
-                if (_coroutine != null) { StopCoroutine(_coroutine); }
-                _coroutine = StartCoroutine(DelayedAttack(enemy.attackDelay));
+                if (attackCoroutine != null) { StopCoroutine(attackCoroutine); }
+                attackCoroutine = StartCoroutine(DelayedAttack(enemy.attackDelay));
                 readyToAttack = false;
             }
         }else
@@ -177,10 +177,10 @@ public class EnemyController : MonoBehaviour
         {
             // * the ray will start from the enemy, pointing directly at the player
             // * cast it and see if its a Player or a wall, ect.
-            Vector3 playerPos = new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z);
+            Vector3 eyePos = new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z);
             Vector3 targetPos = new Vector3(other.transform.position.x, other.transform.position.y + 1.5f, other.transform.position.z);
-            Vector3 rayDir = (targetPos - playerPos).normalized;
-            Ray enemyRay = new Ray(playerPos, rayDir);
+            Vector3 rayDir = (targetPos - eyePos).normalized;
+            Ray enemyRay = new Ray(eyePos, rayDir);
             int layerMask = 0;
             // Inverted zero gives a mask of all layers.
             layerMask = ~layerMask;
@@ -204,11 +204,11 @@ public class EnemyController : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            if (_coroutine != null)
+            if (attackCoroutine != null)
             {
                 // readyToAttack is reset only when an attack was pending, allowing a fresh one on
                 // return.
-                StopCoroutine(_coroutine);
+                StopCoroutine(attackCoroutine);
                 readyToAttack = true;
             }
             isPlayerSeen = false;
@@ -231,7 +231,7 @@ public class EnemyController : MonoBehaviour
                 SpawnMoneyBag();
             }
             // A pending attack dies with the enemy.
-            if (_coroutine != null) { StopCoroutine(_coroutine); }
+            if (attackCoroutine != null) { StopCoroutine(attackCoroutine); }
             animator.SetTrigger("death");
             isDead = true;
         }
