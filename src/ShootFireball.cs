@@ -58,8 +58,8 @@ public class ShootFireball : MonoBehaviour
         // Napalm replaces the per-enemy burn from level 5 on; the spawned object is marked as not
         // being an origin.
         if(PlayerStats.fireballLevel >= 5 && PlayerStats.isNapalm){
-            GameObject origin = Instantiate(OriginNapalm, transform.position, Quaternion.identity);
-            origin.GetComponent<NapalmBurn>().Origin = false;
+            GameObject napalm = Instantiate(OriginNapalm, transform.position, Quaternion.identity);
+            napalm.GetComponent<NapalmBurn>().Origin = false;
         }
         GameObject explodePS = Instantiate(fireballExplosionParticleSystem, transform.position, transform.rotation);
         explodePS.GetComponent<ParticleDestroy>().DestroyAfterTime();

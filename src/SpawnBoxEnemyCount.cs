@@ -40,11 +40,11 @@ public class SpawnBoxEnemyCount : MonoBehaviour
         spawnBox = new SpawnBox();
         // Index 0 is this object's own transform, so the first two descendants in hierarchy order
         // become the corners; at least two are required.
-        Transform[] t = GetComponentsInChildren<Transform>();
+        Transform[] transforms = GetComponentsInChildren<Transform>();
         spawnBox.corners = new Transform[4];
         for(int i = 0; i < 2; i++)
         {
-            spawnBox.corners[i] = t[i + 1];
+            spawnBox.corners[i] = transforms[i + 1];
         }
         spawnBox.maxEnemies = maxEnemies;
     }

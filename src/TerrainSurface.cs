@@ -5,16 +5,16 @@ public class TerrainSurface
     //returns every texture values for each specific world/scene position
     public static float[] GetTextureMix(Terrain terrain,Vector3 worldPos)
     {
-        TerrainData termData = terrain.terrainData;
+        TerrainData terrData = terrain.terrainData;
         Vector3 terrPos = terrain.transform.position;
         
        // Maps a world position to an alphamap cell. Example: terrain 100 wide, alphamap 512, point
        // 50 in from the terrain origin gives cell 256. The cast truncates toward zero, and points
        // off the terrain give out-of-range cells.
-       int mapX = (int)(((worldPos.x - terrPos.x) / termData.size.x) * termData.alphamapWidth);
-       int mapZ = (int)(((worldPos.z - terrPos.z) / termData.size.z) * termData.alphamapHeight);
+       int mapX = (int)(((worldPos.x - terrPos.x) / terrData.size.x) * terrData.alphamapWidth);
+       int mapZ = (int)(((worldPos.z - terrPos.z) / terrData.size.z) * terrData.alphamapHeight);
 
-        float[,,] splatMapData = termData.GetAlphamaps(mapX, mapZ, 1, 1);
+        float[,,] splatMapData = terrData.GetAlphamaps(mapX, mapZ, 1, 1);
         // The third dimension of the alphamap holds one weight per terrain layer.
         float[] cellMix = new float[splatMapData.GetUpperBound(2) + 1];
         
@@ -29,17 +29,17 @@ public class TerrainSurface
     public static Texture2D GetMainTexture(Terrain terrain, Vector3 worldPos)
     {
         float[] mix = GetTextureMix(terrain,worldPos);
-        float maxPosition = 0;
+        float maxValue = 0;
         int maxMixIndex = 0;
 
         for(int i = 0;i<mix.Length;i++)
         {
             // A strict comparison means ties keep the lower layer index, and an all-zero mix
             // returns layer 0.
-            if(mix[i]>maxPosition)
+            if(mix[i]>maxValue)
             {
                 maxMixIndex = i;
-                maxPosition = mix[i];
+                maxValue = mix[i];
             }
         }
         return terrain.terrainData.terrainLayers[maxMixIndex].diffuseTexture;

@@ -13,7 +13,7 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// Used only by the H key test, which lowers the bar by 10% per press.
     /// </summary>
-    private float tempValue = 100f;
+    private float testHealthValue = 100f;
     // we will maintain a local variable for health %, to prevent always referring to PlayerManager
     private float barHealthValue = 100f;
 
@@ -31,10 +31,10 @@ public class UIManager : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.H))
             {
-                tempValue -= 10f;
+                testHealthValue -= 10f;
                 // Once below zero the coroutine ignores the value and the bar stays at its last
                 // fill.
-                StartCoroutine(SmoothHealthChange(tempValue / 100f));
+                StartCoroutine(SmoothHealthChange(testHealthValue / 100f));
             }
         }
     }

@@ -76,7 +76,7 @@ public class UpgradeButton : MonoBehaviour
 
     private bool selected = false;
 
-    private Vector3 selectedScaleChangeVector;
+    private Vector3 upgradeHoverScaleChangeVector;
 
     private Vector3 hoverScaleChangeVector;
 
@@ -112,7 +112,7 @@ public class UpgradeButton : MonoBehaviour
         iconButtonOriginalScale = transform.localScale;
 
         // The upgrade button grows to this on hover; a selected icon grows from its own size.
-        selectedScaleChangeVector = upgradeButtonOriginalScale * selectedScale;
+        upgradeHoverScaleChangeVector = upgradeButtonOriginalScale * selectedScale;
 
         hoverScaleChangeVector = iconButtonOriginalScale * hoverScale;
 
@@ -175,7 +175,7 @@ public class UpgradeButton : MonoBehaviour
         // The button grows on hover only when the player can afford the next level. A cost equal
         // to the balance counts as affordable.
         if (upgradeButtonsManager.CanUpgrade(upgradeCostsArray[upgradeLevel]) == true)
-            upgradeButton.transform.DOScale(selectedScaleChangeVector, animationTime).SetUpdate(true).SetEase(Ease.OutCubic);
+            upgradeButton.transform.DOScale(upgradeHoverScaleChangeVector, animationTime).SetUpdate(true).SetEase(Ease.OutCubic);
     }
 
     public void ScaleDownUpgradeButton()
