@@ -68,8 +68,7 @@ public class Barrier : MonoBehaviour
             + (transform.forward * 2),
             transform.rotation * Quaternion.Euler(0, -90, 0));              // always turn around 90 degrees to face player for some reason
 
-        GameObject barrierParticles =
-            Instantiate(barrierSpawnParticles, transform.position + new Vector3(0, 1, 0)
+        Instantiate(barrierSpawnParticles, transform.position + new Vector3(0, 1, 0)
             + (transform.forward * 2),
             transform.rotation * Quaternion.Euler(0, -90, 0));
 

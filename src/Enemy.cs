@@ -35,9 +35,9 @@ public class Enemy : ScriptableObject
             UseSpell(weaponPos.position, weaponPos.rotation);
     }
 
-    public void UseSpell(UnityEngine.Vector3 _pos, Quaternion _rot)
+    public void UseSpell(Vector3 _pos, Quaternion _rot)
     {
-        GameObject spell = Instantiate(projectile, _pos, _rot);
+        Instantiate(projectile, _pos, _rot);
     }
 
     public void MeleeAttack(Transform weaponPos){

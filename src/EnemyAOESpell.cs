@@ -37,7 +37,7 @@ public class EnemyAOESpell : MonoBehaviour
     {
         if (splashObj!=null){
         // A splash is spawned on every trigger contact, including player and enemy hits.
-        GameObject splash = Instantiate(splashObj, transform.position, transform.rotation);}
+        Instantiate(splashObj, transform.position, transform.rotation);}
 
         // The projectile survives touching players and enemies, only breaking on other colliders.
         if(!other.CompareTag("Player") && !other.CompareTag("Enemy")){

@@ -36,8 +36,7 @@ public class GravityWellSuk : MonoBehaviour
 
     private Collider[] FindObjectsInRadius(float radius)
     {
-        Vector3 wellPosition = transform.position;
-        return Physics.OverlapSphere(wellPosition, radius);
+        return Physics.OverlapSphere(transform.position, radius);
     }
 
     private void PullObjects()

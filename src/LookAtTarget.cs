@@ -19,10 +19,9 @@ public class LookAtTarget : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var targetPosition = new Vector3(0, transform.position.y, 0);
-        Vector3 _targetPos = target.transform.position;
+        Vector3 lookPos = target.transform.position;
         // Keeping own height stops the object tilting up or down.
-        _targetPos.y = transform.position.y;
-        transform.LookAt(_targetPos);
+        lookPos.y = transform.position.y;
+        transform.LookAt(lookPos);
     }
 }

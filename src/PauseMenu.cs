@@ -15,7 +15,7 @@ public class PauseMenu : MonoBehaviour
     void Start()
     {
         // Requires exactly one FPSController in the scene, else this throws.
-        fpcontroller = FindObjectOfType<FPSController>().GetComponent<FPSController>();
+        fpcontroller = FindObjectOfType<FPSController>();
         GameIsPaused = false;
     }
 

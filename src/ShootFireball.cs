@@ -61,8 +61,7 @@ public class ShootFireball : MonoBehaviour
             GameObject napalm = Instantiate(OriginNapalm, transform.position, Quaternion.identity);
             napalm.GetComponent<NapalmBurn>().Origin = false;
         }
-        GameObject explodePS = Instantiate(fireballExplosionParticleSystem, transform.position, transform.rotation);
-        explodePS.GetComponent<ParticleDestroy>().DestroyAfterTime();
+        Instantiate(fireballExplosionParticleSystem, transform.position, transform.rotation).GetComponent<ParticleDestroy>().DestroyAfterTime();
         // Effects are spawned before this object is destroyed, since they use its position.
         Destroy(gameObject);
     }

@@ -53,7 +53,7 @@ public class SpawnBoxEnemyCount : MonoBehaviour
     private bool CheckPosition(Vector3 pos)
     {
         // Rejects a point if any collider lies within 0.4 units of it.
-        if (Physics.CheckSphere(new Vector3(pos.x, pos.y, pos.z), 0.4f))
+        if (Physics.CheckSphere(pos, 0.4f))
         {
             return false;
         }

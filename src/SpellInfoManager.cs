@@ -68,7 +68,7 @@ public class SpellInfoManager : MonoBehaviour
         {
             case 0:
                 spellNameText.text = "Fire Ball";
-                spellDescriptionText.text = fireBallSpellDescription.ToString();
+                spellDescriptionText.text = fireBallSpellDescription;
                 currentDamage.text = "Damage: " + spellStatsCalc.GetFireballDamage(PlayerStats.fireballLevel);
                 // Level 10 is treated as the top upgrade, so no next value is shown at 10 or
                 // above.
@@ -84,7 +84,7 @@ public class SpellInfoManager : MonoBehaviour
                 break;
             case 1:
                 spellNameText.text = "Thunderbolt";
-                spellDescriptionText.text = thunderboltSpellDescription.ToString();
+                spellDescriptionText.text = thunderboltSpellDescription;
                 currentDamage.text = "Damage: " + spellStatsCalc.GetThunderboltDamage(PlayerStats.thunderboltLevel);
                 if (PlayerStats.thunderboltLevel < 10)
                 {
@@ -108,7 +108,7 @@ public class SpellInfoManager : MonoBehaviour
                 break;
             case 2:
                 spellNameText.text = "Frost Lance";
-                spellDescriptionText.text = frostLanceSpellDescription.ToString();
+                spellDescriptionText.text = frostLanceSpellDescription;
                 currentDamage.text = "Damage: " + spellStatsCalc.GetFrostLanceDamage(PlayerStats.frostLanceLevel);
                 if (PlayerStats.frostLanceLevel < 10)
                 {
@@ -122,25 +122,25 @@ public class SpellInfoManager : MonoBehaviour
                 break;
             case 3:
                 spellNameText.text = "Blink";
-                spellDescriptionText.text = blinkSpellDescription.ToString();
+                spellDescriptionText.text = blinkSpellDescription;
                 currentDamage.text = "";
                 nextUpDamage.text = "";
                 break;
             case 4:
                 spellNameText.text = "Barrier";
-                spellDescriptionText.text = barrierSpellDescription.ToString();
+                spellDescriptionText.text = barrierSpellDescription;
                 currentDamage.text = "";
                 nextUpDamage.text = "";
                 break;
             case 5:
                 spellNameText.text = "Gravity Well";
-                spellDescriptionText.text = gravityWellSpellDescription.ToString();
+                spellDescriptionText.text = gravityWellSpellDescription;
                 currentDamage.text = "";
                 nextUpDamage.text = "";
                 break;
             case 6:
                 spellNameText.text = "Drain";
-                spellDescriptionText.text = drainSpellDescription.ToString();
+                spellDescriptionText.text = drainSpellDescription;
                 currentDamage.text = "Damage: 10% of the enemy health";
                 nextUpDamage.text = "";
                 break;

@@ -30,8 +30,7 @@ public class TestProjectileSpawner : MonoBehaviour
 
     void SpawnProjectile()
     {
-        GameObject newProj = Instantiate(projectile, bulletSpawn.transform.position, bulletSpawn.transform.rotation);
         // The prefab must carry a Rigidbody.
-        newProj.GetComponent<Rigidbody>().AddForce(force, ForceMode.Impulse);
+        Instantiate(projectile, bulletSpawn.transform.position, bulletSpawn.transform.rotation).GetComponent<Rigidbody>().AddForce(force, ForceMode.Impulse);
     }
 }
