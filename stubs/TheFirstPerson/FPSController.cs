@@ -71,11 +71,11 @@ namespace TheFirstPerson
             }
             if (!data.grounded) data.timeSinceGrounded += Time.deltaTime;
 
-            foreach (TFPExtension extension in GetComponents())
+            foreach (TFPExtension extension in Extensions())
                 extension.ExPostUpdate(ref data, info);
         }
 
-        TFPExtension[] GetComponents()
+        TFPExtension[] Extensions()
         {
             return System.Array.FindAll(gameObject.GetComponentsInChildren<TFPExtension>(), e => e.gameObject == gameObject && e.enabled);
         }
